@@ -77,6 +77,7 @@ public class AISteering_FollowDynamicFormation : MonoBehaviour
         {
             formation.LeaveFormation(this);
             formationIndex = -1;
+            formation = null;
         }
     }
 
