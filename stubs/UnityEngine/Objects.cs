@@ -121,7 +121,6 @@ namespace UnityEngine
 		public override string name
 		{
 			get { return gameObject.name; }
-			set { gameObject.name = value; }
 		}
 
 		public string tag
