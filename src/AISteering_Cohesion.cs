@@ -14,7 +14,7 @@ public class AISteering_Cohesion : MonoBehaviour
     ///<summary>
     ///How much will be added to the priority force, should be 1 for use with flocking
     ///</summary>
-    [Range(1f, 1f)]
+    [Range(0f, 1f)]
     public float weighting = 1.0f;
     ///<summary>
     ///The amount of force to be applied to the current force

@@ -55,7 +55,7 @@ public class AISteering_Evade : MonoBehaviour
             float prediction = distance * predictionFrames;
 
             //check if the vehicle is heading towards the target, if it is no prediction should be used
-            if (Vector3.Dot(targetP - position, targetP * (1 + prediction) - previousTargetPosition * prediction) < 0)
+            if (Vector3.Dot(targetP - position, targetP * (1 + prediction) - previousTargetPosition * prediction - position) < 0)
                 prediction = 0;
 
             if (infiniteRange || !(distance > range))
@@ -64,12 +64,16 @@ public class AISteering_Evade : MonoBehaviour
                 // point at max_velocity.
                 d_velocity = -(targetP * (1 + prediction) - previousTargetPosition * prediction - position).normalized * vehicle.max_velocity;
             }
+            else
+            {
+                d_velocity = Vector3.zero;
+            }
 
             // Stored every frame, even out of range, so the next prediction uses a one-frame
             // difference.
             previousTargetPosition = targetP;
 
-            // Before the target is ever in range d_velocity is zero and no force is applied.
+            // While the target is out of range d_velocity is zero and no force is applied.
             if (d_velocity != Vector3.zero)
             {
                 vehicle.currentForce += (d_velocity - vehicle.velocity) * weighting;

@@ -19,7 +19,7 @@ public class AISteering_Flocking : MonoBehaviour
     ///<summary>
     ///How much will be added to the priority force
     ///</summary>
-    [Range(1f, 1f)]
+    [Range(0f, 1f)]
     public float weighting = 1.0f;
     ///<summary>
     ///Amount of force to be added to the priority force 

@@ -88,13 +88,13 @@ public class AISteering_FollowDynamicFormation : MonoBehaviour
     ///<param name="leader">GameObject that contains an AISteering_DynamicFormation script</param>
     public void SetFormationLeader(GameObject leader)
     {
+        LeaveFormation();
         formation = null;
         formation = leader.GetComponent<AISteering_DynamicFormation>();
         if (formation == null)
         {
-            // Execution continues after this log, so the following EnterFormation call is reached
-            // even when formation is null.
             Debug.LogError("The GameObject passed to " + gameObject.name + " as a formation does not have the" + "AISteering_DynamicFormation.cs script attached");
+            return;
         }
         formationIndex = formation.EnterFormation(this);
 
@@ -106,6 +106,7 @@ public class AISteering_FollowDynamicFormation : MonoBehaviour
     ///<param name="newFormation">The formation that the vehicle wants to join</param>
     public void SetFormationLeader(AISteering_DynamicFormation newFormation)
     {
+        LeaveFormation();
         formation = newFormation;
         formationIndex = formation.EnterFormation(this);
     }

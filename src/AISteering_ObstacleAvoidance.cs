@@ -38,7 +38,7 @@ public class AISteering_ObstacleAvoidance : MonoBehaviour {
 	void Update () {
 		
 		// Ends up holding the last hit found, and the loop below then swaps in any shorter nonzero
-		// feeler vector.
+		// vector.
 		Vector3 strongestAvoidance = Vector3.zero;
 		Vector3 [] avoidances;
 
@@ -131,10 +131,12 @@ public class AISteering_ObstacleAvoidance : MonoBehaviour {
 					avoidances[8+i] = strongestAvoidance;
 				}
 			}
+			// The hits are in world space, so forward is turned to world space for the force below.
+			vehicleForward = transform.TransformDirection(vehicleForward);
 		}
 
-		// Starts at 1, so the forward ray only counts when no feeler has a shorter nonzero vector.
-		for (int i = 1; i < avoidances.Length; i++)
+		// The forward ray counts as well, so a close obstacle ahead is not lost to a later feeler hit.
+		for (int i = 0; i < avoidances.Length; i++)
 		{
 			if (avoidances[i].magnitude != 0 && strongestAvoidance.magnitude > avoidances[i].magnitude)
 			{

@@ -64,7 +64,7 @@ public class AISteering_PathFollow : MonoBehaviour {
 					d_velocity = d_velocity * dist / arrivalDistance;
 				}
 			}
-			else if (Vector3.Distance(pathNodes[currentNode], position) <= path.pathRadius)
+			else if (Vector3.Distance(targetNode, position) <= path.pathRadius)
 			{
 				currentNode = path.GetNextPathNode(currentNode, direction);
 			}

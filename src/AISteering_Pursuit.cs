@@ -42,16 +42,18 @@ public class AISteering_Pursuit : MonoBehaviour {
 			float predictVal = distance * predictionFrames;
 			
 			// If it is pursuing at a target that is moving close to the vehicle somehow it goes behind the vehicle and ignores the target. This if prevents it from happening.
-			if (Vector3.Dot (targetP - position, targetP * (1f + predictVal) - previousTargetPosition * predictVal) < 0f)
+			if (Vector3.Dot (targetP - position, targetP * (1f + predictVal) - previousTargetPosition * predictVal - position) < 0f)
 				predictVal = 0;
 
-			// Out of range the last desired velocity is kept, not cleared.
+			// Out of range the desired velocity is cleared, so no force is added.
 			if (infiniteRange || distance <= range)
 				d_velocity = ((targetP * (1f + predictVal) - previousTargetPosition * predictVal) - position).normalized * vehicle.max_velocity;
+			else
+				d_velocity = Vector3.zero;
 
 			previousTargetPosition = targetP;
 			
-			// Zero until the target has first come into range, so no force is added before then.
+			// Zero while the target is out of range, so no force is added then.
 			if (d_velocity != Vector3.zero)
 				vehicle.currentForce += (d_velocity - vehicle.velocity) * weighting;
 		}

@@ -129,9 +129,13 @@ public class SteeringTests
 		return vehicle.velocity.x * toTarget.y - vehicle.velocity.y * toTarget.x;
 	}
 
-	static Transform MovingTarget()
+	// The vehicle starts at the world's origin, then away from it.
+	static readonly Vector3[] Places = { Vector3.zero, new Vector3(0f, -20f, 0f) };
+
+	// Starts 5 above `at`, moving along x.
+	static Transform MovingTarget(Vector3 at)
 	{
-		Transform target = Point(new Vector3(0f, 5f, 0f));
+		Transform target = Point(at + new Vector3(0f, 5f, 0f));
 		target.gameObject.AddComponent<Rigidbody2D>().velocity = new Vector2(3f, 0f);
 		return target;
 	}
@@ -139,25 +143,33 @@ public class SteeringTests
 	[Fact]
 	public void PursuitLeadsAMovingTarget()
 	{
-		AISteering_Vehicle vehicle = Vehicle(Vector3.zero);
-		AISteering_Pursuit pursuit = vehicle.gameObject.AddComponent<AISteering_Pursuit>();
-		pursuit.target = MovingTarget();
-		pursuit.predictionFrames = 1f;
-		Run(3);
-		Assert.True(Vector3.Dot(vehicle.velocity, pursuit.target.position) > 0f);
-		Assert.True(Lead(vehicle, pursuit.target) > 0.1f);
+		foreach (Vector3 at in Places)
+		{
+			Scene.Clear();
+			AISteering_Vehicle vehicle = Vehicle(at);
+			AISteering_Pursuit pursuit = vehicle.gameObject.AddComponent<AISteering_Pursuit>();
+			pursuit.target = MovingTarget(at);
+			pursuit.predictionFrames = 1f;
+			Run(3);
+			Assert.True(Vector3.Dot(vehicle.velocity, pursuit.target.position - at) > 0f);
+			Assert.True(Lead(vehicle, pursuit.target) > 0.1f);
+		}
 	}
 
 	[Fact]
 	public void EvadeFleesFromWhereAMovingTargetWillBe()
 	{
-		AISteering_Vehicle vehicle = Vehicle(Vector3.zero);
-		AISteering_Evade evade = vehicle.gameObject.AddComponent<AISteering_Evade>();
-		evade.target = MovingTarget();
-		evade.predictionFrames = 1f;
-		Run(3);
-		Assert.True(Vector3.Dot(vehicle.velocity, evade.target.position) < 0f);
-		Assert.True(Lead(vehicle, evade.target) < -0.1f);
+		foreach (Vector3 at in Places)
+		{
+			Scene.Clear();
+			AISteering_Vehicle vehicle = Vehicle(at);
+			AISteering_Evade evade = vehicle.gameObject.AddComponent<AISteering_Evade>();
+			evade.target = MovingTarget(at);
+			evade.predictionFrames = 1f;
+			Run(3);
+			Assert.True(Vector3.Dot(vehicle.velocity, evade.target.position - at) < 0f);
+			Assert.True(Lead(vehicle, evade.target) < -0.1f);
+		}
 	}
 
 	[Fact]
@@ -170,23 +182,34 @@ public class SteeringTests
 	}
 
 	[Fact]
-	public void SeekAvoidAndEvadeDoNothingOutsideAFiniteRange()
+	public void SeekPursuitAvoidAndEvadeDoNothingOutsideAFiniteRange()
 	{
 		Transform target = Point(new Vector3(10f, 0f, 0f));
 		AISteering_Seek seek = Vehicle(Vector3.zero).gameObject.AddComponent<AISteering_Seek>();
+		AISteering_Pursuit pursuit = Vehicle(Vector3.zero).gameObject.AddComponent<AISteering_Pursuit>();
 		AISteering_Avoid avoid = Vehicle(Vector3.zero).gameObject.AddComponent<AISteering_Avoid>();
 		AISteering_Evade evade = Vehicle(Vector3.zero).gameObject.AddComponent<AISteering_Evade>();
-		seek.target = avoid.target = evade.target = target;
-		seek.infiniteRange = avoid.infiniteRange = evade.infiniteRange = false;
-		seek.range = avoid.range = evade.range = 3f;
+		seek.target = pursuit.target = avoid.target = evade.target = target;
+		seek.infiniteRange = pursuit.infiniteRange = avoid.infiniteRange = evade.infiniteRange = false;
+		seek.range = pursuit.range = avoid.range = evade.range = 3f;
 		Run(5);
 		foreach (AISteering_Vehicle v in Scene.Objects.Select(o => o.GetComponent<AISteering_Vehicle>()).Where(v => v != null))
 			Near(Vector3.zero, v.transform.position);
 		target.position = new Vector3(2f, 0f, 0f);
 		Run(1);
 		Assert.True(seek.GetComponent<AISteering_Vehicle>().velocity.x > 0f);
+		Assert.True(pursuit.GetComponent<AISteering_Vehicle>().velocity.x > 0f);
 		Assert.True(avoid.GetComponent<AISteering_Vehicle>().velocity.x < 0f);
 		Assert.True(evade.GetComponent<AISteering_Vehicle>().velocity.x < 0f);
+		// Once the target is out of range again, pursuit and evasion add no more force.
+		target.position = new Vector3(10f, 0f, 0f);
+		Run(1);
+		foreach (Component c in new Component[] { pursuit, evade })
+		{
+			c.GetComponent<AISteering_Vehicle>().velocity = Vector3.zero;
+			Run(1);
+			Near(Vector3.zero, c.GetComponent<AISteering_Vehicle>().velocity);
+		}
 	}
 
 	[Fact]
@@ -223,28 +246,37 @@ public class SteeringTests
 		Near(new Vector3(4f, 0f, 0f), inside.velocity);
 	}
 
-	static float Sidestep(bool use2D, int layer)
+	// How far aside a vehicle going forward at 2 has gone. Obstacles come as x, y and radius in turn;
+	// `turn` spins the whole scene about z.
+	static float Sidestep(bool use2D, int layer, float turn = 0f, int frames = 40, params float[] obstacles)
 	{
 		Scene.Clear();
-		GameObject obstacle = new GameObject("Obstacle");
-		obstacle.transform.position = new Vector3(0.3f, 3f, 0f);
-		obstacle.layer = layer;
-		if (use2D)
-			obstacle.AddComponent<CircleCollider2D>();
-		else
-			obstacle.AddComponent<SphereCollider>();
+		Quaternion spin = Quaternion.Euler(0f, 0f, turn);
+		if (obstacles.Length == 0)
+			obstacles = new[] { 0.3f, 3f, 0.5f };
+		for (int i = 0; i < obstacles.Length; i += 3)
+		{
+			GameObject obstacle = new GameObject("Obstacle");
+			obstacle.transform.position = spin * new Vector3(obstacles[i], obstacles[i + 1], 0f);
+			obstacle.layer = layer;
+			if (use2D)
+				obstacle.AddComponent<CircleCollider2D>().radius = obstacles[i + 2];
+			else
+				obstacle.AddComponent<SphereCollider>().radius = obstacles[i + 2];
+		}
 		AISteering_Vehicle vehicle = Vehicle(Vector3.zero, 0.5f);
 		vehicle.max_velocity = 2f;
 		vehicle.is2D = use2D;
-		vehicle.velocity = new Vector3(0f, 2f, 0f);
+		vehicle.transform.rotation = spin;
+		vehicle.velocity = spin * new Vector3(0f, 2f, 0f);
 		AISteering_ObstacleAvoidance avoidance = vehicle.gameObject.AddComponent<AISteering_ObstacleAvoidance>();
 		avoidance.use2DPhysics = use2D;
 		avoidance.agentVisionDistance = 3f;
 		avoidance.avoidanceForce = 1f;
 		avoidance.maxAvoidanceForce = 1f;
 		avoidance.layer = 1 << 8;
-		Run(40);
-		return vehicle.transform.position.x;
+		Run(frames);
+		return Vector3.Dot(vehicle.transform.position, spin * new Vector3(1f, 0f, 0f));
 	}
 
 	[Fact]
@@ -252,7 +284,10 @@ public class SteeringTests
 	{
 		Assert.True(Sidestep(true, 8) < -0.2f);
 		Assert.True(Sidestep(false, 8) < -0.2f);
+		Assert.True(Sidestep(false, 8, -90f) < -0.2f);
 		Assert.Equal(0f, Sidestep(true, 9));
+		// A small obstacle close ahead, on the forward ray only, outweighs a farther one on a feeler.
+		Assert.True(Sidestep(true, 8, 0f, 1, 0.03f, 1f, 0.05f, -0.7f, 4f, 0.2f) < 0f);
 	}
 
 	[Fact]
@@ -298,7 +333,8 @@ public class SteeringTests
 	{
 		AISteering_Vehicle vehicle = Vehicle(Vector3.zero, 1f);
 		AISteering_PathFollow follow = vehicle.gameObject.AddComponent<AISteering_PathFollow>();
-		follow.path = Path(PathTypes.Standard, new Vector3(0f, 4f, 0f), new Vector3(4f, 4f, 0f));
+		// The first node lies off the vehicle's plane; it is reached all the same.
+		follow.path = Path(PathTypes.Standard, new Vector3(0f, 4f, 1f), new Vector3(4f, 4f, 0f));
 		follow.arrivalBehaviour = true;
 		follow.arrivalDistance = 2f;
 		Run(150);
@@ -488,5 +524,8 @@ public class SteeringTests
 		Run(1);
 		Assert.Equal(new[] { followers[2] }, formation.formationFollowers);
 		Assert.Equal(0, followers[2].formationIndex);
+		// Taking another leader gives up the old slot.
+		followers[2].SetFormationLeader(Leader().gameObject);
+		Assert.Empty(formation.formationFollowers);
 	}
 }
