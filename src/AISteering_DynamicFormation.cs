@@ -121,7 +121,7 @@ public class AISteering_DynamicFormation : MonoBehaviour {
 		case FormationTypes.Triangle:
 			// Picks the top row index so the triangle of rows 0..maxRow holds the agents: 6 agents
 			// gives sqrt(41)≈6.4, so maxRow 2 and rows of 1, 2 and 3.
-			int maxRow = (int)(0.5f * (Mathf.Pow((float)(8*numberAgents-7), 0.5f)-1));
+			int maxRow = (int)(0.5f * (Mathf.Pow(8*numberAgents-7, 0.5f)-1));
 			localFormationPoints = new Vector3[numberAgents];
 			int nr = 0;
 			for (int i = 0; i <= maxRow; i++)
