@@ -149,7 +149,7 @@ public class AISteering_ObstacleAvoidance : MonoBehaviour {
 			// hit 4 units away adds avoidanceForce / 2.
 			if (strongestAvoidance.magnitude > 0.001f)
 			{
-				avoidance += strongestAvoidance.perpendicularComponent(vehicleForward).normalized.normalized * avoidanceForce / Mathf.Pow(strongestAvoidance.magnitude, 0.5f);
+				avoidance += strongestAvoidance.perpendicularComponent(vehicleForward).normalized * avoidanceForce / Mathf.Pow(strongestAvoidance.magnitude, 0.5f);
 				avoidance = vehicle.truncate (avoidance.perpendicularComponent(vehicleForward), maxAvoidanceForce);
 			}
 			else
